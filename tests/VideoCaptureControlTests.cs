@@ -248,9 +248,10 @@ namespace VideoCapture.Tests
                 Assert.Equal(Visibility.Collapsed, overlay.Visibility);
             }
             // Another control's animation counts the ticks that this one's would have made.
-            border.RenderTransform = null;
             VideoCaptureControl clock = NewControl(640, 480);
             clock.SetFxImage(1, Picture(), 0, 0, 10, 10, 1.0);
+            WaitForProjectionTicks(clock.border, 1);
+            border.RenderTransform = null;
             WaitForProjectionTicks(clock.border, 5);
             Assert.Null(border.RenderTransform);
         }
