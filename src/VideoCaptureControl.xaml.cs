@@ -85,7 +85,8 @@ namespace Alleza.Silverlight.VideoCapture
             AudioDeviceNameList = CaptureDeviceConfiguration.GetAvailableAudioCaptureDevices();
             VideoCaptureDevice device = CaptureDeviceConfiguration.GetDefaultVideoCaptureDevice();
             
-            VideoFormatList = device.GetFriendlySupportedFormats();
+            // With no camera the format list stays empty.
+            if (device != null) VideoFormatList = device.GetFriendlySupportedFormats();
 
             this.UseEffect = true;
             VideoDeviceCapIndex = 0;
@@ -108,6 +109,8 @@ namespace Alleza.Silverlight.VideoCapture
 
         void UpdateScroller()
         {
+            // While UseEffect is false the scroller stays hidden.
+            if (UseEffect == false) return;
 
             if (iStyle == 1 || iStyle == 0)
             {
@@ -417,7 +420,7 @@ namespace Alleza.Silverlight.VideoCapture
             // The user will be prompted to give access for the first time
             bool isUserGrantedAccess = CaptureDeviceConfiguration.RequestDeviceAccess();
 
-            if (isUserGrantedAccess)
+            if (isUserGrantedAccess && VideoDeviceNameList.Count > 0)
             {
                 // The old source is stopped before a new one takes the device. Start is also
                 // re-entered from SetVideoFormat.
@@ -427,8 +430,8 @@ namespace Alleza.Silverlight.VideoCapture
                 Camera = new CaptureSource();
                 Camera.VideoCaptureDevice = VideoDeviceNameList[VideoDeviceCapIndex];
                 // Both indexes must be in range. VideoDeviceCapIndex comes from SetVideoDevice,
-                // and VideoFormatIndex comes from SetVideoFormat (0 until it is set). Only the
-                // size and frame rate are copied from the chosen format.
+                // and VideoFormatIndex comes from SetVideoFormat (0 until it is set, and again after
+                // SetVideoDevice). Only the size and frame rate are copied from the chosen format.
                 Camera.VideoCaptureDevice.DesiredFormat = new VideoFormat(PixelFormatType.Unknown, VideoFormatList[VideoFormatIndex].Format.PixelWidth, VideoFormatList[VideoFormatIndex].Format.PixelHeight, VideoFormatList[VideoFormatIndex].Format.FramesPerSecond);
 
 
@@ -536,7 +539,8 @@ namespace Alleza.Silverlight.VideoCapture
 
         /// <summary>
         /// Takes effect at the next Start. Indexes past the end select the last device, and the
-        /// call is ignored when no device exists.
+        /// call is ignored when no device exists. The format list becomes the chosen device's,
+        /// and its first format is selected.
         /// </summary>
         public void SetVideoDevice(int iIndex)
         {
@@ -544,6 +548,8 @@ namespace Alleza.Silverlight.VideoCapture
           {
              if (iIndex >= VideoDeviceNameList.Count) iIndex = VideoDeviceNameList.Count - 1;
              VideoDeviceCapIndex = iIndex;
+             VideoFormatList = VideoDeviceNameList[iIndex].GetFriendlySupportedFormats();
+             VideoFormatIndex = 0;
           }
         }
 

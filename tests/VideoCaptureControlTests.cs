@@ -13,8 +13,8 @@ using Xunit;
 namespace VideoCapture.Tests
 {
     /// <summary>
-    /// The control as a page uses it, with the shipped capture-devices.txt. Today is past the
-    /// trial cutoff, so Start captures nothing.
+    /// The control as a page uses it, with the shipped capture-devices.txt unless a test names
+    /// another. Today is past the trial cutoff, so Start captures nothing.
     /// </summary>
     public class VideoCaptureControlTests
     {
@@ -64,6 +64,21 @@ namespace VideoCapture.Tests
             Assert.Equal("USB Camera", control.GetVideoDeviceName(1));
             Assert.Equal(1, control.GetAudioDeviceCount());
             Assert.Equal("Microphone (USB Audio)", control.GetAudioDeviceName(0));
+
+            string noCamera = Path.GetTempFileName();
+            File.WriteAllText(noCamera, "audio|Microphone\n");
+            Environment.SetEnvironmentVariable("CAPTURE_DEVICES", noCamera);
+            try
+            {
+                VideoCaptureControl withoutCamera = NewControl(640, 480);
+                Assert.Equal(0, withoutCamera.GetVideoDeviceCount());
+                Assert.Equal(0, withoutCamera.GetVideoFormatCount());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CAPTURE_DEVICES", null);
+                File.Delete(noCamera);
+            }
         }
 
         [Fact]
@@ -81,7 +96,7 @@ namespace VideoCapture.Tests
         }
 
         [Fact]
-        public void ListsTheFirstCamerasVideoFormats()
+        public void ListsTheChosenCamerasVideoFormats()
         {
             VideoCaptureControl control = NewControl(640, 480);
 
@@ -89,6 +104,10 @@ namespace VideoCapture.Tests
             Assert.Equal("640 x 480, 30 fps", control.GetVideoFormatName(0));
             Assert.Null(control.GetVideoFormatName(-1));
             Assert.Equal("1280 x 720, 15 fps", control.GetVideoFormatName(3));
+
+            control.SetVideoDevice(1);
+            Assert.Equal(2, control.GetVideoFormatCount());
+            Assert.Equal("800 x 600, 25 fps", control.GetVideoFormatName(0));
         }
 
         [Fact]
