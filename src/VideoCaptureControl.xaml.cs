@@ -282,13 +282,11 @@ namespace Alleza.Silverlight.VideoCapture
                     xpositions[(i % 8)] = (rand.Next(10) - 5);
                 }
 
-                double d = (sin2(10.0) / 15.0);
-
                 time++;
 
                 // Applies the position computed on the previous step. The scrollPos change below
                 // appears on the next update.
-                ScrollingPlane.SetValue(Canvas.LeftProperty, (double)scrollPos);
+                ScrollingPlane.SetValue(Canvas.LeftProperty, scrollPos);
 
 
                 FigureTextLength = (int)scrolltext1.ActualWidth;
@@ -321,7 +319,7 @@ namespace Alleza.Silverlight.VideoCapture
                 // Vertical bob of the text plane. Example: at time 9, sin1(10) = sins[90] = 34 and
                 // sin1(2) = sins[18] = 10, so Top = 15 - 34 * 80 / 50 = -39.4. When sin1(10) is 0
                 // the plane sits at 15, and the lowest Top is about 15 - 34 * 104 / 50 = -55.7.
-                ScrollingPlane.SetValue(Canvas.TopProperty, (10.0 + 5.0) - Math.Abs((int)sin1(10)) * (((int)sin1(2)) + 70.0 ) / 50); 
+                ScrollingPlane.SetValue(Canvas.TopProperty, (10.0 + 5.0) - Math.Abs(sin1(10)) * (sin1(2) + 70.0 ) / 50); 
 
                 iCount = 0;
               }
@@ -376,8 +374,7 @@ namespace Alleza.Silverlight.VideoCapture
         /// </summary>
         int GetYOffsetForColumn(int x)
         {
-            int iOffset = Convert.ToInt32(Math.Cos((double)x / 24.0) * 12) + 12;
-            return iOffset;
+            return Convert.ToInt32(Math.Cos(x / 24.0) * 12) + 12;
         }
 
         void timer2_Tick(object sender, EventArgs e)
@@ -510,8 +507,7 @@ namespace Alleza.Silverlight.VideoCapture
 
         WriteableBitmap GetScreenshotByUIElement(UIElement uIElement)
         {
-            WriteableBitmap wbRtn = new WriteableBitmap(uIElement, null);
-            return wbRtn;
+            return new WriteableBitmap(uIElement, null);
         }
 
         public WriteableBitmap SnapshotToBitmap()
@@ -935,8 +931,7 @@ namespace Alleza.Silverlight.VideoCapture
 
         public int GetVideoFormatCount()
         {
-          int iCount = VideoFormatList.Count;
-          return iCount;
+          return VideoFormatList.Count;
         }
 
         public string GetVideoFormatName(int iIndex)
@@ -1012,11 +1007,7 @@ namespace Alleza.Silverlight.VideoCapture
             VideoCaptureControl control = sender as VideoCaptureControl;
             if (control.UseEffect == false)
             {
-                Image image = new Image();
-
-                // A new Image's Effect holds the property default, so assigning it removes the
-                // current effect.
-                control.LayoutRoot.Effect = image.Effect;
+                control.LayoutRoot.Effect = null;
                 control.image1.Visibility = Visibility.Collapsed;
                 control.scrolltext1.Visibility = Visibility.Collapsed;
                 control.ScrollingPlane.Visibility = Visibility.Collapsed;
