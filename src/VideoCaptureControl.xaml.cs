@@ -59,7 +59,7 @@ namespace Alleza.Silverlight.VideoCapture
         int iStyle = 1;
         int iScrollDir = 0;
         int FigureTextLength = 0;
-        int FigureTextOrightLength = 0;
+        int FigureTextOriginalLength = 0;
         int time = 0;
         int SetFxImageTime = 0;
         int[] sins = null;
@@ -168,10 +168,10 @@ namespace Alleza.Silverlight.VideoCapture
 
       
                   FigureTextLength = (int)scrolltext.ActualWidth;
-                  FigureTextOrightLength = (int)scrolltext.ActualWidth;
+                  FigureTextOriginalLength = (int)scrolltext.ActualWidth;
                   // Text narrower than the control is padded to the control width for the
                   // rightward wrap test below.
-                  if (FigureTextOrightLength < LayoutRootWidth)
+                  if (FigureTextOriginalLength < LayoutRootWidth)
                   {
                       FigureTextLength = LayoutRootWidth;
                    
@@ -192,9 +192,9 @@ namespace Alleza.Silverlight.VideoCapture
                         // The leftward wrap always tests the real text width. With 200-px text in
                         // a 640-px control, the text restarts at x = 640 once its offset drops
                         // below -200, right after it has fully left the left edge.
-                        if (FigureTextOrightLength < LayoutRootWidth)
+                        if (FigureTextOriginalLength < LayoutRootWidth)
                         {
-                           if (xMovingOffset < -FigureTextOrightLength)
+                           if (xMovingOffset < -FigureTextOriginalLength)
                            {
                                xMovingOffset = LayoutRootWidth;
                            }
@@ -220,9 +220,9 @@ namespace Alleza.Silverlight.VideoCapture
                         // passes 640 and re-enters with its right edge at 0.
                         if (xMovingOffset > FigureTextLength)
                         {
-                            if (FigureTextOrightLength < LayoutRootWidth)
+                            if (FigureTextOriginalLength < LayoutRootWidth)
                             {
-                              xMovingOffset = -FigureTextOrightLength;
+                              xMovingOffset = -FigureTextOriginalLength;
                             }
                             else
                             {
